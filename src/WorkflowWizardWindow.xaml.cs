@@ -484,7 +484,9 @@ namespace AutoMate.WorkflowWizard
 			}
 
 			// remove the subscription so we don't leak memory, but we need to do it here because this function determines if you can leave the window
-			m_CurrentTriggerEditPane.ToggleEditorVisibility -= m_CurrentTriggerEditPane_ToggleEditorVisibility;
+			// (there is no pane yet when the page sends the user on before loading one)
+			if (m_CurrentTriggerEditPane != null)
+				m_CurrentTriggerEditPane.ToggleEditorVisibility -= m_CurrentTriggerEditPane_ToggleEditorVisibility;
 		}
 		#endregion
 
