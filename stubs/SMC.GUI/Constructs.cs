@@ -34,6 +34,8 @@ namespace AutoMate.Constructs.v11
 	// A condition: its trigger's binder saves the trigger's settings in Settings
 	public class TriggerConstruct : ObjectConstruct
 	{
+		// The Label of the condition's trigger
+		public string TriggerType { get; set; }
 		public Dictionary<string, string> Settings { get; } = new Dictionary<string, string>();
 	}
 

@@ -95,7 +95,7 @@ namespace AutoMate.Triggers.Stock.UI
 
 		public IEnumerable<Trigger> GetLoadedTriggers() => m_LoadedTriggers;
 
-		public TriggerConstruct CreateTriggerConstruct(Trigger trigger) => new TriggerConstruct();
+		public TriggerConstruct CreateTriggerConstruct(Trigger trigger) => new TriggerConstruct { TriggerType = trigger.Label };
 
 		// A binder holding the settings saved in the construct, else the defaults
 		public IBinder CreateAndInitializeBinder(TriggerConstruct construct)
