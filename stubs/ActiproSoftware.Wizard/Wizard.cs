@@ -89,7 +89,7 @@ namespace ActiproSoftware.Windows.Controls.Wizard
 			SetRow(buttons, 1);
 			Children.Add(buttons);
 
-			m_BackButton.Click += (sender, e) => SelectedPage = Pages.TakeWhile(page => page != m_SelectedPage).LastOrDefault();
+			m_BackButton.Click += (sender, e) => SelectedPage = PageBeside(-1);
 			m_NextButton.Click += (sender, e) => GoToNextPage();
 			m_FinishButton.Click += (sender, e) => ExecuteFinish();
 			cancelButton.Click += (sender, e) => Window.GetWindow(this)?.Close();
@@ -98,6 +98,13 @@ namespace ActiproSoftware.Windows.Controls.Wizard
 		}
 
 		private List<WizardPage> Pages => Children.OfType<WizardPage>().ToList();
+
+		// The page offset places from the selected one in order, or null
+		private WizardPage PageBeside(int offset)
+		{
+			List<WizardPage> pages = Pages;
+			return pages.ElementAtOrDefault(pages.IndexOf(m_SelectedPage) + offset);
+		}
 
 		/// <summary>
 		/// Every change raises Unselecting on the old page, which may cancel it or redirect it,
@@ -131,7 +138,7 @@ namespace ActiproSoftware.Windows.Controls.Wizard
 		public void GoToNextPage()
 		{
 			if (m_SelectedPage != null && m_SelectedPage.NextButtonEnabled)
-				SelectedPage = m_SelectedPage.NextPage ?? Pages.SkipWhile(page => page != m_SelectedPage).Skip(1).FirstOrDefault();
+				SelectedPage = m_SelectedPage.NextPage ?? PageBeside(1);
 		}
 
 		public void ExecuteFinish()
@@ -143,11 +150,9 @@ namespace ActiproSoftware.Windows.Controls.Wizard
 		{
 			if (m_SelectedPage == null)
 				return;
-			List<WizardPage> pages = Pages;
-			int index = pages.IndexOf(m_SelectedPage);
-			m_BackButton.IsEnabled = index > 0;
-			m_NextButton.IsEnabled = m_SelectedPage.NextButtonEnabled && (m_SelectedPage.NextPage != null || index < pages.Count - 1);
-			m_FinishButton.IsEnabled = index == pages.Count - 1;
+			m_BackButton.IsEnabled = PageBeside(-1) != null;
+			m_NextButton.IsEnabled = m_SelectedPage.NextButtonEnabled && (m_SelectedPage.NextPage ?? PageBeside(1)) != null;
+			m_FinishButton.IsEnabled = PageBeside(1) == null;
 		}
 	}
 }
