@@ -36,11 +36,11 @@ namespace TaskBuilder
 			Console.WriteLine("Task Builder: " + args[2]);
 			Console.WriteLine("Steps (AML):" + Environment.NewLine + args[0]);
 
+			string ownFile = "TaskBuilder" + Process.GetCurrentProcess().Id + ".rf";
 			string aml;
 			while ((aml = ReadSteps()).Length > 0)
 			{
 				File.WriteAllText(tempAMLPath, aml);
-				string ownFile = "TaskBuilder" + Process.GetCurrentProcess().Id + ".rf";
 				File.WriteAllLines(Path.Combine(paramsFolder, "params.txt"), new[] { tempAMLPath }.Concat(args.Skip(1).Take(8)).Concat(new[] { ownFile }));
 				bool connected = Send(wizard, WM_USER_VALIDATE_PARAMS, paramsFolder) == 0;
 				Console.WriteLine(connected ? "Saved." : "Saved, but the console has lost its connection.");
