@@ -326,7 +326,8 @@ namespace AutoMate.WorkflowWizard
 			object[] parameters = (object[])Parameters;
 			string taskParamsFile = (string)parameters[0];
 
-			m_LockedTempAMLFileNames.Add(taskParamsFile);
+			lock (m_LockedTempAMLFileNames)
+				m_LockedTempAMLFileNames.Add(taskParamsFile);
 			string tempDir = System.IO.Path.Combine(InfoManager.GetUsersTempPath(), taskParamsFile);
 			string[] taskParams = FileUtilities.ReadAllLines(System.IO.Path.Combine(tempDir, "params.txt"));
 
@@ -334,7 +335,11 @@ namespace AutoMate.WorkflowWizard
 			string tempRFFile = taskParams[9];
 
 			AML = FileUtilities.ReadAllText(System.IO.Path.Combine(tempDir, tempAMLFile));
-			m_LockedTempAMLFileNames.Remove(taskParamsFile);
+			lock (m_LockedTempAMLFileNames)
+			{
+				m_LockedTempAMLFileNames.Remove(taskParamsFile);
+				Monitor.PulseAll(m_LockedTempAMLFileNames);
+			}
 
 			// Do not stop polling TaskBuilder
 			if (m_OperationManager.CurrentConnection.Connected)
@@ -354,8 +359,9 @@ namespace AutoMate.WorkflowWizard
 			Thread.Sleep(2000);
 			object[] parameters = (object[])Parameters;
 			string tempFileId = (string)parameters[0];
-			while (m_LockedTempAMLFileNames.Contains(tempFileId))
-				Thread.Sleep(10);
+			lock (m_LockedTempAMLFileNames)
+				while (m_LockedTempAMLFileNames.Contains(tempFileId))
+					Monitor.Wait(m_LockedTempAMLFileNames);
 			string tempPurgedFile = System.IO.Path.Combine(InfoManager.GetUsersTempPath(), tempFileId);
 			int count = 0;
 			while (count < 10)
@@ -484,8 +490,8 @@ namespace AutoMate.WorkflowWizard
 			}
 
 			// remove the subscription so we don't leak memory, but we need to do it here because this function determines if you can leave the window
-			// (there is no pane yet when the page sends the user on before loading one)
-			if (m_CurrentTriggerEditPane != null)
+			// (there is no pane yet when the page sends the user on before loading one, and the user stays when validation cancels)
+			if (m_CurrentTriggerEditPane != null && !e.Cancel)
 				m_CurrentTriggerEditPane.ToggleEditorVisibility -= m_CurrentTriggerEditPane_ToggleEditorVisibility;
 		}
 		#endregion
