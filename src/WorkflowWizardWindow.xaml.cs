@@ -293,21 +293,16 @@ namespace AutoMate.WorkflowWizard
 			{
 				char[] buffer = new char[(int)lParam];
 				PInvokeMethods.GlobalGetAtomName((ushort)(int)wParam, buffer, (int)lParam);
-				string params0 = new string(buffer);
-				string[] arrayMsg = params0.Split('|');
+				string[] arrayMsg = new string(buffer).Split('|');
 
 				switch (msg)
 				{
 					case WM_USER_VALIDATE_PARAMS:
-						string taskParamsFile = arrayMsg[0];
-						object[] parameters = { taskParamsFile };
-						returnValue = new IntPtr(HandleMessage305(parameters));
+						returnValue = new IntPtr(HandleValidateParams(arrayMsg[0]));
 
 						break;
 					case WM_USER_PURGE_TEMP_FILE:
-						string tempFileId = arrayMsg[0];
-						object[] tempParameters = { tempFileId };
-						ThreadPool.QueueUserWorkItem(new WaitCallback(HandleMessage316), tempParameters);
+						ThreadPool.QueueUserWorkItem(HandlePurgeTempFile, arrayMsg[0]);
 
 						Activate();
 
@@ -320,11 +315,9 @@ namespace AutoMate.WorkflowWizard
 			return returnValue;
 		}
 
-		private int HandleMessage305(object Parameters)
+		private int HandleValidateParams(string taskParamsFile)
 		{
-			int handleMessage305Result = 0;
-			object[] parameters = (object[])Parameters;
-			string taskParamsFile = (string)parameters[0];
+			int result = 0;
 
 			lock (m_LockedTempAMLFileNames)
 				m_LockedTempAMLFileNames.Add(taskParamsFile);
@@ -341,24 +334,20 @@ namespace AutoMate.WorkflowWizard
 				Monitor.PulseAll(m_LockedTempAMLFileNames);
 			}
 
-			// Do not stop polling TaskBuilder
-			if (m_OperationManager.CurrentConnection.Connected)
+			// Do not stop polling TaskBuilder while connected
+			if (!m_OperationManager.CurrentConnection.Connected)
 			{
-			}
-			else
-			{
-				handleMessage305Result = 1;
+				result = 1;
 			}
 
-			return handleMessage305Result;
+			return result;
 		}
 
-		private void HandleMessage316(object Parameters)
+		private void HandlePurgeTempFile(object state)
 		{
 			// Wait two seconds before beginning purging to allow OS to do its thing
 			Thread.Sleep(2000);
-			object[] parameters = (object[])Parameters;
-			string tempFileId = (string)parameters[0];
+			string tempFileId = (string)state;
 			lock (m_LockedTempAMLFileNames)
 				while (m_LockedTempAMLFileNames.Contains(tempFileId))
 					Monitor.Wait(m_LockedTempAMLFileNames);
