@@ -119,7 +119,7 @@ namespace AutoMate.WorkflowWizard
 			chkOptOut.IsChecked = !m_OperationManager.DesktopUserPrefs.UseWizard;
 
 			// Add F1 gesture for Help
-			ActiproSoftware.Windows.Controls.Wizard.WizardCommands.Help.InputGestures.Add(new KeyGesture(Key.F1));
+			WizardCommands.Help.InputGestures.Add(new KeyGesture(Key.F1));
 			
 			// Set window size based on stored preferences
 			Width = m_OperationManager.DesktopUserPrefs.WizardWidth;
@@ -181,7 +181,7 @@ namespace AutoMate.WorkflowWizard
 		private string PopulateHolidayCountries()
 		{
 			// Save the current construct, Calendar needs the BASE server pref value on a certain pref retrieval
-			ObjectConstruct CachedConstruct = m_OperationManager.CurrentConstruct;
+			ObjectConstruct cachedConstruct = m_OperationManager.CurrentConstruct;
 			m_OperationManager.CurrentConstruct = null;
 			m_OperationManager.FetchConstruct(ConstructType.ServerProperties, null);
 			ServerPropertiesConstruct serverProperties = m_OperationManager.CurrentConstruct as ServerPropertiesConstruct;
@@ -190,7 +190,7 @@ namespace AutoMate.WorkflowWizard
 				retVal = serverProperties.DefaultHolidays;
 			else
 				retVal = string.Empty;
-			m_OperationManager.CurrentConstruct = CachedConstruct;
+			m_OperationManager.CurrentConstruct = cachedConstruct;
 			return retVal;
 		}
 
@@ -223,8 +223,6 @@ namespace AutoMate.WorkflowWizard
 			string amlpath = AML;
 			string taskId = m_TaskConstruct.ID;
 			string taskName = m_WorkflowConstruct.Name;
-			string tempAMLPath = tempAMLFileName;
-			string helpmode = null;
 			string wwHandle = m_WizardHandle.ToString();
 
 			m_OperationManager.FetchConstructProperties(
@@ -236,20 +234,19 @@ namespace AutoMate.WorkflowWizard
 				null /* Construct */);
 			AgentPropertiesConstruct agentPropertiesConstruct = (AgentPropertiesConstruct)m_OperationManager.CurrentConstruct;
 			m_OperationManager.AddCredentials(agentPropertiesConstruct);
-			string AgentPropertiesPath = System.IO.Path.Combine(tempDir, "Agent Properties.xml");
-			string ser = agentPropertiesConstruct.SerializeToXml();
-			FileUtilities.WriteAllText(AgentPropertiesPath, ser);
+			string agentPropertiesPath = System.IO.Path.Combine(tempDir, "Agent Properties.xml");
+			FileUtilities.WriteAllText(agentPropertiesPath, agentPropertiesConstruct.SerializeToXml());
 
 			// Launch TaskBuilder, get the process ID for this instance and store it
 			m_TaskBuilderProcessID = m_OperationManager.OpenTaskBuilderPart2(
 				amlpath, // amlPath
 				taskId, // CurrentTaskConstructID
 				taskName, // Name
-				tempAMLPath, // tempAMLPath
+				tempAMLFileName, // tempAMLPath
 				tempDir, // paramsFile
 				wwHandle, // wwHandle
 				"Wizard", // Callback
-				AgentPropertiesPath, // AgentPropertiesSerial
+				agentPropertiesPath, // AgentPropertiesSerial
 				null, // handle
 				true // Do not copy the task path to clipboard
 				);
@@ -434,10 +431,9 @@ namespace AutoMate.WorkflowWizard
 			// Get the editor
 			m_CurrentTriggerEditPane = TriggerUISingleton.Instance.GetEditor(m_CurrentTriggerViewModel.Construct);
 			// Schedule Editor will require holiday preloading
-			if (m_CurrentTriggerEditPane.TriggerEditor is ScheduleEditor)
+			if (m_CurrentTriggerEditPane.TriggerEditor is ScheduleEditor editor)
 			{
-				ScheduleEditor editor = m_CurrentTriggerEditPane.TriggerEditor as ScheduleEditor;
-				if (editor != null) editor.SetHolidayContent(PopulateHolidayCountries());
+				editor.SetHolidayContent(PopulateHolidayCountries());
 			}
 			m_CurrentTriggerEditPane.LoadFrom(m_CurrentTriggerViewModel.Binder);
 			m_CurrentTriggerEditPane.ToggleEditorVisibility += m_CurrentTriggerEditPane_ToggleEditorVisibility;
