@@ -43,7 +43,7 @@ namespace AutoMate.WorkflowWizard
 		private ITriggerEditPane m_CurrentTriggerEditPane;
 		// View model holding current trigger settings
 		private TriggerViewModel m_CurrentTriggerViewModel;
-		// Collection of ConditionItemViewModels the user has added
+		// Collection of TriggerViewModels the user has added
 		private ObservableCollection<TriggerViewModel> m_AddedTriggers = new ObservableCollection<TriggerViewModel>();
 		// List of files that have TaskBuilder 'locks'
 		private List<string> m_LockedTempAMLFileNames = new List<string>();
@@ -52,7 +52,7 @@ namespace AutoMate.WorkflowWizard
 		// TaskConstruct of the new workflow
 		private TaskConstruct m_TaskConstruct;
 		// gets the AML modified by TaskBuilder
-		// Private set as only the WF WIzard should be setting AML
+		// Private set as only the WF Wizard should be setting AML
 		// Other code can access the finished task AML via the Task property
 		public string AML
 		{
@@ -82,7 +82,7 @@ namespace AutoMate.WorkflowWizard
 		private string m_StartingName;
 		// Adjustment for window top when we show/hide it
 		private double m_Top;
-		// The number of tirggers defined in this WW session
+		// The number of triggers defined in this WW session
 		public int TriggerCount => m_AddedTriggers.Count;
 		// IEnumerable containing a TriggerConstruct for each new Condition
 		public IEnumerable<TriggerConstruct> Conditions => m_AddedTriggers.Select(t => t.Construct);
@@ -140,7 +140,7 @@ namespace AutoMate.WorkflowWizard
 		}
 
 		/// <summary>
-		/// System to recursively find a unique name for the conditionItem by appending number increments in parentheses
+		/// System to recursively find a unique name for the trigger by appending number increments in parentheses
 		/// </summary>
 		private string GetUniqueTriggerName(string original, string candidate, int number)
 		{
@@ -160,7 +160,7 @@ namespace AutoMate.WorkflowWizard
 		}
 
 		/// <summary>
-		/// Finds a unique name for the conditionItem, starting with the original name
+		/// Finds a unique name for the trigger, starting with the original name
 		/// </summary>
 		private string GetUniqueTriggerName(string original)
 		{
@@ -168,7 +168,7 @@ namespace AutoMate.WorkflowWizard
 		}
 
 		/// <summary>
-		/// Creates a new ConditionItemViewModel based on the passed TriggerGUIConstruct
+		/// Creates a new TriggerViewModel based on the passed TriggerGUIConstruct
 		/// </summary>
 		private TriggerViewModel CreateNewTriggerViewModel(TriggerGUIConstruct trigger)
 		{
